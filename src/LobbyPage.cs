@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Lobby backdrop: snow, menu background and menu music.
+/// </summary>
+public class LobbyPage : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		DisplayController.GetInstance().Instantiate("Light Snow");				
+		DisplayController.GetInstance().Instantiate("MenuBg");
+		
+		BgmController.GetInstance().PlayBgm(TypeBGM.MENU, 1f);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

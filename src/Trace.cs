@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Trace {
+
+	public Trace ()
+	{
+	
+	}
+
+	public static void Log (object[] obj)
+	{
+		Debug.Log (obj.ToString());
+	}
+}
