@@ -2,11 +2,6 @@ using UnityEngine;
 
 using Obnelio;
 using Obnelio.Generics;
-using Obnelio.Errors;
-using Obnelio.Movieclips;
-using Obnelio.Text;
-using Obnelio.Sprites;
-using Obnelio.Boxes;
 
 /// <summary>
 /// Broadcasts game start, end, pause and unpause events through the most recently awakened

@@ -194,6 +194,9 @@ public class LeaderboardPage : MonoBehaviour {
         labelKills.renderer.enabled = labelDeaths.renderer.enabled = false;
         labelScores.renderer.enabled = true;
 		
+		for(var i = 0; i < ranks.Count; i++) {
+			ranks[i].GetComponent<TextMesh>().text = string.Format("{0:000}", i + 1);
+		}
 		UpdateArcade();
 	}
 	
@@ -212,6 +215,9 @@ public class LeaderboardPage : MonoBehaviour {
         labelKills.renderer.enabled = labelDeaths.renderer.enabled = true;
         labelScores.renderer.enabled = false;
 		
+		for(var i = 0; i < ranks.Count; i++) {
+			ranks[i].GetComponent<TextMesh>().text = string.Format("{0:000}", i + 1);
+		}
 		UpdateMultiplayer();
 	}
 	

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Obnelio.Wars;
 
 /// <summary>
 /// Shared per-player state used both on the network and offline.

@@ -45,7 +45,7 @@ public class TextureAtlas {
 		
 		subTextures = tt;
 		
-		texture = Resources.Load (path + imagePath) as Texture2D;
+		this.texture = Resources.Load (path + imagePath) as Texture2D;
 	}
 
 	public List<SubTexture> GetAnimations() {

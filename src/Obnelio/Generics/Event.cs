@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Obnelio.Generics{
 	
 	/// <summary>
-	/// Holds the combined handler for one event type; Dispatch passes e.target as the sender.
+	/// Holds the combined handler for one event type; Dispatch passes the event alone.
 	/// </summary>
 	internal sealed class Dispatcher
 	{
@@ -14,7 +14,7 @@ namespace Obnelio.Generics{
 		/// <summary>
 		/// The null check covers a type whose last handler was removed.
 		/// </summary>
-		internal void Dispatch(Event e){ if(handler != null){ this.handler.Invoke(e.target, e); } }
+		internal void Dispatch(Event e){ if(handler != null){ this.handler.Invoke(e); } }
 		internal void Destroy() {
 			handler = null;
 		}
