@@ -48,7 +48,7 @@ public class ExternalLoader : EventDispatcher{
 		_isPause = false;
 		// _loadCount is kept between runs, so starting again continues from the first unfinished
 		// URL.
-		LoadSimulteneous(_loadCount, maxSimultaneous);
+		LoadSimulteneous(_loadCount, _loadCount + maxSimultaneous);
 		StartCoroutine("Progress");
 	}
 	

@@ -428,7 +428,7 @@ public class SBCharacterController : MonoBehaviour
 		// A 0.1 dead zone on each axis keeps stick noise from counting as movement.
 		isMoving = Mathf.Abs (v) > 0.1f || Mathf.Abs (h) > 0.1f;
 			
-		Vector3 targetDirection = h * right + v * forward;
+		Vector3 targetDirection = h * forward + v * right;
 					
         if (grounded)
         {

@@ -128,9 +128,9 @@ public class TeamSelectionPage : MonoBehaviour
         onButtonClick("p3", delegate
         {
             SfxController.GetInstance().PlaySFX(TypeSFX.CLICK);
+            gl.Disable(true);
             SendSelectRequest(2, delegate(bool success)
             {
-                gl.Disable(true);
                 Debug.Log("select p3 " + success);
                 if (success)
                 {

@@ -49,7 +49,6 @@ class Room
 	/// <summary>The extension's id; a room without one ignores extension requests.</summary>
 	public string Extension;
 	public bool IsGame;
-	public int MaxUsers;
 	public JsonObject Vars;
 	/// <summary>In join order; the first is the master.</summary>
 	public List<Session> Users = new List<Session>();
@@ -123,6 +122,8 @@ static class Program
 				{
 					Console.WriteLine("bad request from user " + s.Id + ": " + e.Message);
 				}
+				// Tells the client that every answer to this request has been sent before it.
+				s.Send("{\"ev\":\"ack\"}");
 			}
 		}
 		catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException)
@@ -207,13 +208,6 @@ static class Program
 			case "create":
 				Create(s, m);
 				break;
-			case "join":
-				Room room = m["name"] != null ? Rooms.GetValueOrDefault((string)m["name"]) : Rooms.Values.FirstOrDefault(r => r.Id == (int)m["room"]);
-				if (room == null)
-					s.Send(Msg(new JsonObject { ["ev"] = "roomJoinError", ["error"] = "Room not found" }));
-				else
-					Join(s, room);
-				break;
 			case "leave":
 				Leave(s, true);
 				break;
@@ -258,7 +252,7 @@ static class Program
 		Room room = new Room
 		{
 			Id = nextRoomId++, Name = name, IsGame = (bool)m["isGame"], Extension = (string)m["ext"]?["id"],
-			MaxUsers = Math.Max(1, (int)m["maxUsers"]), Vars = (m["vars"] as JsonObject ?? new JsonObject()).DeepClone().AsObject()
+			Vars = (m["vars"] as JsonObject ?? new JsonObject()).DeepClone().AsObject()
 		};
 		Rooms[name] = room;
 		if ((bool)m["autoJoin"])
@@ -267,13 +261,6 @@ static class Program
 
 	static void Join(Session s, Room room)
 	{
-		if (s.Room == room)
-			return;
-		if (room.Users.Count >= room.MaxUsers)
-		{
-			s.Send(Msg(new JsonObject { ["ev"] = "roomJoinError", ["error"] = "The room is full" }));
-			return;
-		}
 		Leave(s, true);
 		s.Room = room;
 		s.TeamSlot = -1;
@@ -286,9 +273,6 @@ static class Program
 			["vars"] = room.Vars.DeepClone(), ["users"] = new JsonArray(room.Users.Select(u => (JsonNode)UserNode(u)).ToArray())
 		};
 		s.Send(Msg(new JsonObject { ["ev"] = "roomJoin", ["room"] = node }));
-		string enter = Msg(new JsonObject { ["ev"] = "userEnter", ["room"] = room.Id, ["user"] = UserNode(s) });
-		foreach (Session u in Others(s))
-			u.Send(enter);
 	}
 
 	/// <summary>Takes the user out of its room: the others get userExit, a new master is named if the

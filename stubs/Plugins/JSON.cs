@@ -34,7 +34,10 @@ namespace WyrmTale
 			set
 			{
 				fields.Clear();
-				using (JsonDocument doc = JsonDocument.Parse(value))
+				JsonDocument doc;
+				try { doc = JsonDocument.Parse(value); }
+				catch (JsonException) { return; } // text that is no JSON (the back-end's "failed") leaves no fields
+				using (doc)
 				{
 					JSON parsed = Read(doc.RootElement) as JSON;
 					if (parsed != null) foreach (var pair in parsed.fields) fields[pair.Key] = pair.Value;

@@ -28,9 +28,7 @@ namespace Sfs2X.Core
 		public const string LOGIN = "login";
 		public const string UDP_INIT = "udpInit";
 		public const string ROOM_JOIN = "roomJoin";
-		public const string ROOM_JOIN_ERROR = "roomJoinError";
 		public const string ROOM_CREATION_ERROR = "roomCreationError";
-		public const string USER_ENTER_ROOM = "userEnterRoom";
 		public const string USER_EXIT_ROOM = "userExitRoom";
 		public const string EXTENSION_RESPONSE = "extensionResponse";
 

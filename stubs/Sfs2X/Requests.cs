@@ -101,32 +101,10 @@ namespace Sfs2X.Requests
 			JsonObject m = new JsonObject
 			{
 				["op"] = "create", ["name"] = settings.Name ?? "",
-				["isGame"] = settings.IsGame, ["maxUsers"] = settings.MaxUsers, ["vars"] = vars, ["autoJoin"] = autoJoin
+				["isGame"] = settings.IsGame, ["vars"] = vars, ["autoJoin"] = autoJoin
 			};
 			if (settings.Extension != null)
 				m["ext"] = new JsonObject { ["id"] = settings.Extension.Id, ["cls"] = settings.Extension.ClassName };
-			return m;
-		}
-	}
-
-	/// <summary>Joins a room by name, id or Room. The game's scripts never send it (they only create
-	/// rooms); it is how a second user gets into a game.</summary>
-	public class JoinRoomRequest : BaseRequest
-	{
-		private readonly object id;
-
-		public JoinRoomRequest(object id)
-		{
-			this.id = id;
-		}
-
-		internal override JsonObject ToMessage(SmartFox sfs)
-		{
-			JsonObject m = new JsonObject { ["op"] = "join" };
-			if (id is string)
-				m["name"] = (string)id;
-			else
-				m["room"] = id is Room ? ((Room)id).Id : (int)id;
 			return m;
 		}
 	}

@@ -30,6 +30,7 @@ namespace Sfs2X
 		private TcpClient client;
 		private StreamWriter writer;
 		private int generation;
+		private int pending; // requests the server has not yet answered with its "ack"
 		private volatile bool connected;
 
 		public SmartFox(bool debug)
@@ -121,11 +122,18 @@ namespace Sfs2X
 				Write(r.ToMessage(this));
 		}
 
+		/// <summary>Waits (a few seconds at most) until the server has answered every request sent
+		/// so far, so a request's answers come at the next call, as on a local server.</summary>
 		public void ProcessEvents()
 		{
 			int count;
 			lock (gate)
+			{
+				DateTime end = DateTime.UtcNow.AddSeconds(3);
+				while (pending > 0 && connected && DateTime.UtcNow < end)
+					Monitor.Wait(gate, 50);
 				count = queue.Count;
+			}
 			for (int i = 0; i < count; i++)
 			{
 				object item;
@@ -150,6 +158,8 @@ namespace Sfs2X
 				return;
 			try
 			{
+				lock (gate)
+					pending++;
 				lock (w)
 					w.WriteLine(message.ToJsonString());
 			}
@@ -162,7 +172,10 @@ namespace Sfs2X
 		private void Close()
 		{
 			lock (gate)
+			{
 				generation++;
+				pending = 0;
+			}
 			connected = false;
 			if (client != null)
 				client.Dispose();
@@ -192,7 +205,14 @@ namespace Sfs2X
 					catch (JsonException)
 					{
 					}
-					if (message != null)
+					if (message != null && (string)message["ev"] == "ack")
+						lock (gate)
+						{
+							if (gen == generation && pending > 0)
+								pending--;
+							Monitor.PulseAll(gate);
+						}
+					else if (message != null)
 						Enqueue(gen, message);
 				}
 			}
@@ -244,15 +264,6 @@ namespace Sfs2X
 					return Event(SFSEvent.ROOM_JOIN, "room", LastJoinedRoom);
 				case "roomCreationError":
 					return Event(SFSEvent.ROOM_CREATION_ERROR, "error", (string)m["error"], "errorMessage", (string)m["error"]);
-				case "roomJoinError":
-					return Event(SFSEvent.ROOM_JOIN_ERROR, "error", (string)m["error"], "errorMessage", (string)m["error"]);
-				case "userEnter":
-				{
-					User user = UserManager.Add(m["user"].AsObject());
-					if (LastJoinedRoom != null && !LastJoinedRoom.UserList.Contains(user))
-						LastJoinedRoom.UserList.Add(user);
-					return Event(SFSEvent.USER_ENTER_ROOM, "user", user, "room", LastJoinedRoom);
-				}
 				case "userExit":
 				{
 					User user = UserManager.Add(m["user"].AsObject());

@@ -50,16 +50,12 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime;
 			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.started && Runs(b)) Call(b, "FixedUpdate");
 			Physics.Triggers();
-			for (bool again = true; again;)
-			{
-				again = false;
-				foreach (MonoBehaviour b in behaviours.ToArray())
-					if (b.awakened && !b.started && Runs(b)) { b.started = again = true; Call(b, "Start"); }
-			}
+			Starts();
 			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.started && Runs(b)) Call(b, "Update");
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.stepFrame < frame && !(c.wait is WaitForEndOfFrame) && c.Ready()) Resume(c);
 			foreach (MonoBehaviour b in behaviours.ToArray()) if (b.started && Runs(b)) Call(b, "LateUpdate");
+			Starts(); // objects activated this frame are set up before its end, as the engine does
 			foreach (Coroutine c in coroutines.ToArray()) if (!c.done && c.wait is WaitForEndOfFrame) Resume(c);
 			coroutines.RemoveAll(c => c.done);
 			while (pendingDestroy.Count > 0)
@@ -70,6 +66,16 @@ namespace UnityEngine
 			}
 			if (pendingLoad != null) { string s = pendingLoad; pendingLoad = null; LoadScene(s); }
 			Input.EndFrame();
+		}
+
+		static void Starts()
+		{
+			for (bool again = true; again;)
+			{
+				again = false;
+				foreach (MonoBehaviour b in behaviours.ToArray())
+					if (b.awakened && !b.started && Runs(b)) { b.started = again = true; Call(b, "Start"); }
+			}
 		}
 
 		static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.Live && b.gameObject.activeInHierarchy; }
@@ -178,7 +184,7 @@ namespace UnityEngine
 		{
 			c.destroyed = true;
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b == null) return;
+			if (ReferenceEquals(b, null)) return; // b == null is true once destroyed
 			behaviours.Remove(b);
 			foreach (Coroutine co in coroutines) if (co.owner == (object)b) co.done = true;
 		}

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -36,12 +37,22 @@ public static class Host
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			if (t.TypeInitializer != null) Rerun(t.TypeInitializer);
 		}
 		Output = new StringWriter();
 		Console.SetOut(Output);
 		Engine.Output = s => Output.WriteLine(s);
 		Program.Start(scene, data ?? DataDir(0));
+	}
+
+	/// <summary>Runs a type initializer again (reflection's Invoke of one does nothing on .NET 10): a call from emitted code.</summary>
+	static void Rerun(ConstructorInfo cctor)
+	{
+		var method = new DynamicMethod("rerun", null, Type.EmptyTypes, cctor.Module, true);
+		ILGenerator il = method.GetILGenerator();
+		il.Emit(OpCodes.Call, cctor);
+		il.Emit(OpCodes.Ret);
+		method.Invoke(null, null);
 	}
 
 	public static string Do(params string[] steps)
