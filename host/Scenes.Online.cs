@@ -94,14 +94,4 @@ public static partial class World
 		return go;
 	}
 
-	/// <summary>A blank movie clip the code gives an atlas (the countdown's numbers, indicators).</summary>
-	[Prefab("MovieClip")]
-	static GameObject MovieClipAsset()
-	{
-		GameObject go = Asset("MovieClip");
-		go.AddComponent<MeshRenderer>();
-		go.AddComponent<MeshFilter>();
-		go.AddComponent<MovieClip>();
-		return go;
-	}
 }
