@@ -18,9 +18,8 @@ class User
 	public string Name;
 	public int? Score;
 	public bool Online;
-	// The game sends its run's running totals (never reset while it runs), so a run's last figures
-	// replace each other and are added to the earlier runs' when the next run asks for a session.
-	public int Kills, Deaths, RunKills, RunDeaths;
+	// The game sends its totals, so the last ones sent are kept.
+	public int Kills, Deaths;
 	public HashSet<int> Badges = new HashSet<int>();
 }
 
@@ -90,7 +89,6 @@ static class Backend
 			case "get_session":
 				{
 					User u = Get(a);
-					u.Kills += u.RunKills; u.Deaths += u.RunDeaths; u.RunKills = u.RunDeaths = 0;
 					string key = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
 					return new JsonObject { ["data"] = new JsonObject { ["user_id"] = u.Id, ["security_key"] = key } }.ToJsonString();
 				}
@@ -103,7 +101,7 @@ static class Backend
 			case "save_multiplayer_data":
 				{
 					User u = Get(a);
-					u.RunKills = Int(a, "kills"); u.RunDeaths = Int(a, "deaths"); u.Online = true;
+					u.Kills = Int(a, "kills"); u.Deaths = Int(a, "deaths"); u.Online = true;
 					return ok.ToJsonString();
 				}
 			case "save_badge":
@@ -121,10 +119,10 @@ static class Backend
 							.OrderByDescending(u => u.Score).ThenBy(u => u.Id).Skip(skip).Take(limit)
 							.Select(u => new JsonObject { ["username"] = u.Name, ["score"] = u.Score.ToString() }),
 						"multiplayer" => users.Values.Where(u => u.Online)
-							.OrderByDescending(u => u.Kills + u.RunKills).ThenBy(u => u.Deaths + u.RunDeaths).ThenBy(u => u.Id)
+							.OrderByDescending(u => u.Kills).ThenBy(u => u.Deaths).ThenBy(u => u.Id)
 							.Skip(skip).Take(limit)
-							.Select(u => new JsonObject { ["username"] = u.Name, ["kills"] = (u.Kills + u.RunKills).ToString(),
-								["deaths"] = (u.Deaths + u.RunDeaths).ToString() }),
+							.Select(u => new JsonObject { ["username"] = u.Name, ["kills"] = u.Kills.ToString(),
+								["deaths"] = u.Deaths.ToString() }),
 						_ => null
 					};
 					if (rows == null) return "failed";
