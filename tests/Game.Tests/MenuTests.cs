@@ -21,7 +21,7 @@ public class MenuTests
 	{
 		var dispatcher = new EventDispatcher();
 		var heard = new List<string>();
-		EventHandler first = e => heard.Add("first " + e.type + " " + (e.target == dispatcher));
+		EventHandler first = e => heard.Add("first " + e.type + " " + ReferenceEquals(e.target, dispatcher));
 		EventHandler second = e => heard.Add("second " + e.type);
 		dispatcher.AddEventListener("load", first);
 		dispatcher.AddEventListener("load", second);
