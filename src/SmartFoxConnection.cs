@@ -12,14 +12,11 @@ public class SmartFoxConnection : MonoBehaviour {
 		get { return smartFox != null; }
 	}
 
+	/// <summary>
+	/// Storing a client makes the kept object that disconnects it when the application quits.
+	/// </summary>
 	public static SmartFox Connection {
-		get {
-			if (__instance == null) {
-				__instance = new GameObject("SmartFoxConnection").AddComponent(typeof(SmartFoxConnection)) as SmartFoxConnection;
-				DontDestroyOnLoad(__instance.gameObject);
-			}
-			return smartFox;
-		}
+		get { return smartFox; }
 		set {
 			if (__instance == null) {
 				__instance = new GameObject("SmartFoxConnection").AddComponent(typeof(SmartFoxConnection)) as SmartFoxConnection;
