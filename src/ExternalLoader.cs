@@ -46,6 +46,7 @@ public class ExternalLoader : EventDispatcher{
 		if (_isStart) return;
 		_isStart = true;
 		_isPause = false;
+		_simultaneousCount = 0;
 		// _loadCount is kept between runs, so starting again continues from the first unfinished
 		// URL.
 		LoadSimulteneous(_loadCount, _loadCount + maxSimultaneous);
@@ -94,10 +95,9 @@ public class ExternalLoader : EventDispatcher{
 	}
 
 	/// <summary>
-	/// Counts finished loads, and when the count reaches maxSimultaneous the next batch starts.
+	/// When the finished loads counted in Load reach maxSimultaneous the next batch starts.
 	/// </summary>
 	private void LoadNext(){
-		_simultaneousCount ++;
 		if (_loadCount >= list.Count) {
 			_isLoad = false;
 			StopCoroutine("Progress");
@@ -122,6 +122,7 @@ public class ExternalLoader : EventDispatcher{
 		yield return www;
 		_loadCount ++;
 		DispatchEvent( new LoaderEvent(LoaderEvent.LOADED, www));
+		_simultaneousCount ++;
 		if (!_isPause) LoadNext();
 	}
 

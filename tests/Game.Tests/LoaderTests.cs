@@ -51,9 +51,9 @@ public class LoaderTests
 	}
 
 	[Fact]
-	public void PauseHoldsTheNextBatchUntilResume()
+	public void PauseInTheFirstLoadOfABatchHoldsTheRestUntilResume()
 	{
-		Loader(e => { if (log.Count == 4) loader.Pause(); });
+		Loader(e => { if (Name(e) == "f0") loader.Pause(); });
 		Host.Do("wait:1");
 		Assert.Equal(4, log.Count);
 		loader.Resume();
@@ -62,15 +62,15 @@ public class LoaderTests
 	}
 
 	[Fact]
-	public void StartAfterStopContinuesFromTheFirstUnloadedUrl()
+	public void StartAfterStopInTheFirstLoadLoadsEveryUrlOnce()
 	{
-		Loader();
-		while (!log.Contains("loaded f1")) Engine.Step();
-		loader.Stop();
+		Loader(e => { if (Name(e) == "f0") loader.Stop(); });
+		Host.Do("wait:1");
+		Assert.Equal(new[] { "load f0", "load f1", "loaded f0" }, log);
 		log.Clear();
 		loader.Start();
 		Host.Do("wait:1");
-		Assert.Equal(new[] { "load f2", "load f3", "loaded f2", "loaded f3", "load f4", "loaded f4", "all" }, log);
+		Assert.Equal(new[] { "load f1", "load f2", "loaded f1", "loaded f2", "load f3", "load f4", "loaded f3", "loaded f4", "all" }, log);
 	}
 
 	[Fact]
