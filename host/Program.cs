@@ -56,21 +56,28 @@ public static class Program
 		return float.Parse(p[i], CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The active button of that name: the pointer goes over its collider, then it is pressed and released.</summary>
+	/// <summary>The point on the screen of an active, enabled button, or null where the pointer cannot reach it (out of the camera's view).</summary>
+	static Vector3? Reach(GameObject go)
+	{
+		Button button = go.GetComponent<Button>();
+		if (!go.activeInHierarchy || go.tag != "Button" || button == null || !button.enabled) return null;
+		Camera cam = button.cam != null ? button.cam : Camera.main;
+		Collider box = button.collider;
+		Vector3 point = cam.WorldToScreenPoint(box != null ? box.bounds.center : button.transform.position);
+		if (point.x < 0 || point.x > UnityEngine.Screen.width || point.y < 0 || point.y > UnityEngine.Screen.height) return null;
+		return point;
+	}
+
+	/// <summary>The button of that name in view: the pointer goes over its collider, then it is pressed and released.</summary>
 	static void Click(string name, bool press)
 	{
-		Button button = Engine.SceneObjects()
-			.Where(go => go.activeInHierarchy && go.name == name && go.tag == "Button")
-			.Select(go => go.GetComponent<Button>()).FirstOrDefault(b => b != null && b.enabled);
-		if (button == null)
+		Vector3? point = Engine.SceneObjects().Where(go => go.name == name).Select(Reach).FirstOrDefault(p => p != null);
+		if (point == null)
 		{
 			Console.WriteLine("no button " + name);
 			return;
 		}
-		Camera cam = button.cam != null ? button.cam : Camera.main;
-		Collider box = button.collider;
-		Vector3 point = box != null ? box.bounds.center : button.transform.position;
-		Input.mousePosition = cam.WorldToScreenPoint(point);
+		Input.mousePosition = point.Value;
 		Engine.Step();
 		if (!press) return;
 		Input.SetMouseButton(0, true);
@@ -91,7 +98,7 @@ public static class Program
 		Engine.Step();
 	}
 
-	/// <summary>Prints the scene's name, every active text and every active button.</summary>
+	/// <summary>Prints the scene's name, every active text and every button a click can reach.</summary>
 	static void Screen()
 	{
 		Console.WriteLine("screen: " + Application.loadedLevelName);
@@ -99,8 +106,7 @@ public static class Program
 		{
 			TextMesh text = go.GetComponent<TextMesh>();
 			if (text != null) Console.WriteLine("  text " + go.name + ": " + text.text);
-			Button button = go.GetComponent<Button>();
-			if (button != null && go.tag == "Button") Console.WriteLine("  button " + go.name + (button.toggled ? " (toggled)" : ""));
+			if (Reach(go) != null) Console.WriteLine("  button " + go.name + (go.GetComponent<Button>().toggled ? " (toggled)" : ""));
 		}
 	}
 

@@ -15,13 +15,13 @@ public static partial class World
 		cam.AddComponent<Main>()._accCtrl = acc;
 		MainPage page = cam.AddComponent<MainPage>();
 		page.screens = new List<GameObject>();
-		for (int i = 0; i < 3; i++) page.screens.Add(Go("screen" + i, null, i == 0 ? 0 : 3.84f));
+		for (int i = 0; i < 2; i++) page.screens.Add(Go("screen" + i, null, i == 0 ? 0 : 3.84f));
 		Btn("btn_arcade", page.screens[0], -0.5f, 0);
 		Btn("btn_multiplayer", page.screens[0], 0.5f, 0);
+		Btn("btn_next", page.screens[0], 1.6f, 0);
+		Btn("btn_prev", page.screens[1], -1.6f, 0);
 		Btn("btn_leaderboards", page.screens[1], -0.5f, 0);
 		Btn("btn_instructions", page.screens[1], 0.5f, 0);
-		Btn("btn_prev", null, -1.6f, 0);
-		Btn("btn_next", null, 1.6f, 0);
 		Btn("btn_close", null, 1.6f, 0.8f);
 	}
 

@@ -16,6 +16,7 @@ public class MainPage : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		_currentScreen = screens[_currentIndex];
 		
 		DisplayController.GetInstance().Instantiate("Light Snow");				
 		DisplayController.GetInstance().Instantiate("MenuBg");

@@ -6,12 +6,20 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void MainMenuSlidesToTheNextScreenAndOpensInstructions()
+	public void MainMenuSlidesToTheLastScreenAndBackAndOnlyTheScreenInViewTakesClicks()
 	{
 		Host.Begin();
-		Host.Do("wait:3", "click:btn_next", "wait:1");
+		string output = Host.Do("wait:3", "click:btn_next", "wait:1", "click:btn_next", "wait:1", "click:btn_arcade", "wait:2");
+		Assert.Equal(-3.84f, Host.Find<Transform>("screen0").position.x, 3);
 		Assert.Equal(0f, Host.Find<Transform>("screen1").position.x, 3);
-		string output = Host.Do("click:btn_instructions", "wait:2");
+		Assert.Contains("no button btn_next", output);
+		Assert.Contains("no button btn_arcade", output);
+		Assert.Equal("screens", Application.loadedLevelName);
+		output = Host.Do("click:btn_prev", "wait:1", "click:btn_instructions", "wait:2");
+		Assert.Equal(0f, Host.Find<Transform>("screen0").position.x, 3);
+		Assert.Equal(3.84f, Host.Find<Transform>("screen1").position.x, 3);
+		Assert.Contains("no button btn_instructions", output);
+		output = Host.Do("click:btn_next", "wait:1", "click:btn_instructions", "wait:2");
 		Assert.Equal("instructions", Application.loadedLevelName);
 		Assert.DoesNotContain("exception", output);
 	}
