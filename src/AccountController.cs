@@ -39,7 +39,7 @@ public class AccountController : EventDispatcher
 	{
 		if (__instance == null) 
 		{
-			__instance = new AccountController ();
+			__instance = new GameObject ("AccountController").AddComponent<AccountController> ();
 		}
 		return __instance;
 	}
@@ -54,7 +54,7 @@ public class AccountController : EventDispatcher
 		GUILayout.EndScrollView ();
 	}
 
-	void Start () 
+	void Awake () 
 	{
 		if (__instance == null)
 			__instance = this;

@@ -72,7 +72,7 @@ public class ArcadeManager : MonoBehaviour {
 		SpawnPlayers();
 		
 		StartCoroutine(Step());
-		StartCoroutine(SwitchDelay());
+		StartCoroutine("SwitchDelay");
 	}
 
 	void Update ()
@@ -235,10 +235,9 @@ public class ArcadeManager : MonoBehaviour {
 		me.GetComponent<PlayerDisplayController> ().ViewIndicator (charIndex);
 
 		canSwitch = false;
-		// The string overload only stops coroutines started by name; this one was started from an
-		// IEnumerator, so the earlier delay may still run and re-enable switching early.
+		// The delay is started by name, so the earlier one is stopped and a full second must pass.
 		StopCoroutine ("SwitchDelay");
-		StartCoroutine (SwitchDelay ());
+		StartCoroutine ("SwitchDelay");
 	}
 
 	public void SendDamage(int id, float damage)

@@ -41,9 +41,9 @@ public class BackAndForth : MonoBehaviour
 		float d = 0;
 
 		if (isVertical)
-			transform.Translate(transform.up * speed * _dir , space);
+			transform.Translate(transform.up * speed * Time.deltaTime * _dir , Space.World);
 		else
-			transform.Translate(transform.right * speed * _dir , space);
+			transform.Translate(transform.right * speed * Time.deltaTime * _dir , Space.World);
 	
 		if (space == Space.Self)
 			d = Vector3.Distance(origin, transform.localPosition);

@@ -22,8 +22,9 @@ public class CountdownController : MonoBehaviour
         global.transform.parent = transform;
         global.transform.localPosition = new Vector3(0,0,1.1f);
         
-        // count starts at 0, so the first frame is shown. The callback is stored right after this
-        // call.
+        // count starts at 0 on every call, so the first frame is shown. The callback is stored right
+        // after this call.
+        count = 0;
         CountDown(count);
         onComplete = callback;
     }

@@ -34,7 +34,7 @@ public class ExternalLoader : EventDispatcher{
 		if (list == null) list = new Dictionary<string, WWW>();
 		if (this.url == null) this.url = new List<string>();
 		this.url.Add(url);
-		list.Add(url, new UnityEngine.WWW(url));
+		list.Add(url, null);
 	}
 	
 	public void			Remove(string url){
@@ -70,7 +70,7 @@ public class ExternalLoader : EventDispatcher{
 		
 		StopCoroutine("Load");
 		StopCoroutine("Progress");
-		current.Dispose ();
+		if (current != null) current.Dispose ();
 	}
 	
 	
@@ -82,7 +82,7 @@ public class ExternalLoader : EventDispatcher{
 
 		StopCoroutine("Load");
 		StopCoroutine("Progress");
-		current.Dispose ();
+		if (current != null) current.Dispose ();
 		list.Clear ();
 		url.Clear ();
 	}
@@ -114,8 +114,8 @@ public class ExternalLoader : EventDispatcher{
 
 	private IEnumerator Load(string url) {
 		_isLoad = true;
-		// Each URL gets a fresh request that replaces the one created in Add, and current always
-		// holds the last request started.
+		// Each URL's request is made here, when its load starts (Add only reserves its place), and
+		// current always holds the last request started.
 		WWW www = list[url] = current = new WWW(url);
 
 		DispatchEvent( new LoaderEvent(LoaderEvent.LOAD, www));
@@ -133,8 +133,8 @@ public class ExternalLoader : EventDispatcher{
 			if (progress != p){
 				progress = p;
 				// Done fraction excludes the request still in flight. Example: 3 loaded out of 10
-				// gives 0.2.
-				progressAll = (float)(_loadCount - 1) / list.Count;
+				// gives 0.3.
+				progressAll = (float)_loadCount / list.Count;
 				DispatchEvent( new LoaderEvent(LoaderEvent.PROGRESS, progress));
 				DispatchEvent( new LoaderEvent(LoaderEvent.PROGRESS_ALL, progressAll));
 			}

@@ -136,7 +136,7 @@ public class GameRoom
 	public string ToString()
     {
 		string s = string.Empty;
-		s += "id:" + (myData.id) + " teamID:" + (myData.teamSlotID) + " charID:" + (myData.charSlotID) + "\n";
+		if (myData != null) s += "id:" + (myData.id) + " teamID:" + (myData.teamSlotID) + " charID:" + (myData.charSlotID) + "\n";
         
         foreach (KeyValuePair<int, PlayerData> item in recipients)
         {

@@ -158,6 +158,7 @@ public class LoginGUI : MonoBehaviour
         smartFox.AddEventListener(Sfs2X.Core.SFSEvent.CONFIG_LOAD_SUCCESS, onConfigLoadSuccess);
         smartFox.AddEventListener(Sfs2X.Core.SFSEvent.CONFIG_LOAD_FAILURE, onConfigLoadFailure);
         smartFox.AddEventListener(Sfs2X.Core.SFSEvent.LOGIN, OnLogin);
+        smartFox.AddEventListener(Sfs2X.Core.SFSEvent.LOGIN_ERROR, OnLogin);
         smartFox.AddEventListener(Sfs2X.Core.SFSEvent.UDP_INIT, OnUdpInit);
         smartFox.AddLogListener(LogLevel.DEBUG, OnDebugMessage);
 
@@ -461,9 +462,9 @@ public class LoginGUI : MonoBehaviour
 
     public void OnLogin(BaseEvent evt)
     {
-        // Only a "success" key that is present and false counts as failure; a missing key is
-        // treated as success.
-        if (evt.Params.Contains("success") && !(bool)evt.Params["success"])
+        // A rejected login comes as LOGIN_ERROR; on LOGIN only a "success" key that is present and
+        // false counts as failure, and a missing key is treated as success.
+        if (evt.Type == Sfs2X.Core.SFSEvent.LOGIN_ERROR || (evt.Params.Contains("success") && !(bool)evt.Params["success"]))
         {
            
             loginErrorMessage = LoginGUI.CONNECTION_ERROR;

@@ -49,8 +49,6 @@ public class MainPage : MonoBehaviour {
 			SfxController.GetInstance().PlaySFX(TypeSFX.CLICK, 1f);
 		});
 		
-		// Prev and Next do not bound the index, so leaving either end of the list overruns
-		// screens.
 		onButtonClick("btn_prev", delegate() {
 			SetScreen(_currentIndex - 1, -1);
 			SfxController.GetInstance().PlaySFX(TypeSFX.CLICK, 1f);
@@ -107,6 +105,8 @@ public class MainPage : MonoBehaviour {
 	/// in from +3.84; -1 mirrors it.
 	/// </summary>
 	public void SetScreen(int index, int dir) {
+		// Prev on the first screen and Next on the last one leave every screen where it is.
+		if(index < 0 || index >= screens.Count) return;
 		float speed = 0.5f;
 		float distance = 3.84f;
 			

@@ -113,6 +113,7 @@ public class MapSelectionPage : MonoBehaviour {
 		
 		onButtonClick("btnBack", delegate() {
 			GlobalDispatcher.GetInstance().Disable(false);
+			UnregisterSFSSceneCallbacks();
 			SceneController.getInstance().SetScene("lobby", 1f);
 		});
 		
@@ -282,6 +283,7 @@ public class MapSelectionPage : MonoBehaviour {
 	{
 		string message = (string)evt.Params["error"];
 		Debug.Log("Room creation error; the following error occurred: " + message);
+		UnregisterSFSSceneCallbacks();
 		SceneController.getInstance().SetScene("screens", 1f);
 	}
 		

@@ -285,11 +285,12 @@ public class MovieClip : Sprite {
     }
 
     /// <summary>
-    /// Moves the playhead without starting playback. index must lie in 0..totalFrames-1 because
-    /// draw indexes the list directly.
+    /// Moves the playhead and plays from there. index must lie in 0..totalFrames-1 because draw
+    /// indexes the list directly.
     /// </summary>
     public void gotoAndPlay(int index)
     {
+        _isPlaying = true;
         _floatFrame = index;
         _currentFrame = index;
     }

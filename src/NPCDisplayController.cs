@@ -176,7 +176,7 @@ public class NPCDisplayController : MonoBehaviour {
 				vec.y = 15;
 				break;
 			case "Irwin":
-				vec.x = 15;
+				vec.x = 16;
 				vec.y = 38;
 				break;
 			case "Mindy":

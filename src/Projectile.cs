@@ -101,10 +101,8 @@ public class Projectile : MonoBehaviour
                         AccountController.getInstance().deaths++;
                 }
                 
-                // This branch needs health strictly below zero. At exactly zero the else branch
-                // runs instead, and the victim's own client applies defeat there through its
-                // health <= 0 check.
-                if (health < 0)
+                // A hit that takes the last of the health, or more, is a defeat.
+                if (health <= 0)
                 {
                     health = 0;
                     

@@ -76,7 +76,7 @@ public class SBGameManager : MonoBehaviour
 
     void RemovePlayer(GameObject player)
     {
-        int team = 0;
+        int team = player.GetComponent<SBPlayerNetwork>().data.team;
 
         // wonTeam is set to the side opposite the one whose kills equal its player count.
         if (data.leftKills == data.leftTeam)

@@ -628,9 +628,8 @@ public class SBHelper
 	public string GetName(string atlasName)
 	{
 		string result = string.Empty;
-		// This mapping does not mirror GetName(int). Here gumballAtlas returns an empty string,
-		// darwinAtlas returns "Gumball", and mung_daalAtlas returns "MungDaal" instead of
-		// "Mungdaal". An unknown atlas name returns an empty string.
+		// Gives the name GetName(int) gives for the slot of that atlas. An unknown atlas name
+		// returns an empty string.
 		switch(atlasName)
 		{
 		case "blossomAtlas" :
@@ -673,16 +672,16 @@ public class SBHelper
 			result = "Chowder";
 			break;
 		case "mung_daalAtlas" :
-			result = "MungDaal";
+			result = "Mungdaal";
 			break;
 		case "schnitzelAtlas" :
 			result = "Schnitzel";
 			break;
 		case "gumballAtlas" :
-			result = "";
+			result = "Gumball";
 			break;
 		case "darwinAtlas" :
-			result = "Gumball";
+			result = "Darwin";
 			break;
 		case "anaisAtlas" :
 			result = "Anais";

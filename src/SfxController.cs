@@ -31,7 +31,7 @@ public enum TypeSFX{
 public class SfxController : MonoBehaviour{
     
     /// <summary>
-    /// Created lazily by GetInstance; Start keeps its GameObject alive across scene loads.
+    /// Created lazily by GetInstance; Awake keeps its GameObject alive across scene loads.
     /// </summary>
     private static SfxController __instance;
     public List<AudioSource> sounds = new List<AudioSource>();
@@ -50,10 +50,10 @@ public class SfxController : MonoBehaviour{
         return __instance;
     }
     
-	void Start () {
+	void Awake () {
         DontDestroyOnLoad(this.gameObject);
-        // The overload without a source plays through this AudioSource, so it must exist before
-        // that overload is first called.
+        // The overload without a source plays through this AudioSource, made here so that it
+        // exists as soon as GetInstance returns.
         this.gameObject.AddComponent<AudioSource>();
 	}
 	

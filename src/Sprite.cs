@@ -37,15 +37,16 @@ public class Sprite : MonoBehaviour
 		_texture = rect;
 
 		float width = texture.width;
+		float height = texture.height;
 		// The square window keeps the region's aspect ratio. Example: a 64x32 region in a 256 wide
 		// atlas gives maxSize 64 and a texture scale of 0.25.
 		float maxSize = rect.w > rect.h ? rect.w : rect.h;
 		float texSize = maxSize  / width;
 		// Atlas y counts downward while texture offsets count upward, so the offset is negated and
 		// moved down by one window height.
-		Vector2 offset = new Vector2( rect.x / width, (-rect.y - maxSize) / width);
+		Vector2 offset = new Vector2( rect.x / width, (-rect.y - maxSize) / height);
 
-		renderer.material.SetTextureScale ("_MainTex", new Vector2(texSize, texSize));
+		renderer.material.SetTextureScale ("_MainTex", new Vector2(texSize, maxSize / height));
 		renderer.material.SetTextureOffset("_MainTex", offset);
 
 		// With 64x32 the mask scale is (1, 2) and the mask offset is (0, -1), which hides the
@@ -234,8 +235,9 @@ public class Sprite : MonoBehaviour
 	/// Divides x and y by the screen width, so 1 unit equals the whole screen width.
 	/// </summary>
 	void  Awake () {
-		_scale = Vector3.zero;
+		_scale = Vector3.one;
 		_rot =   Vector3.zero;
+		_transform = transform;
 		size = Screen.width;
 		_childs = new List<Sprite>();
 
@@ -425,8 +427,8 @@ public class Sprite : MonoBehaviour
 	private float _x;
 	private float _y;
 	private float _z;
-	private float _scaleX;
-	private float _scaleY;
+	private float _scaleX = 1;
+	private float _scaleY = 1;
 	private float _rotation;
 
 	private Vector3	_pos;

@@ -9,6 +9,6 @@ public class Trace {
 
 	public static void Log (object[] obj)
 	{
-		Debug.Log (obj.ToString());
+		Debug.Log (string.Join(" ", obj));
 	}
 }

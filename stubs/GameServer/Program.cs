@@ -73,6 +73,7 @@ static class Program
 	static readonly object Gate = new object();
 	static readonly Dictionary<string, Room> Rooms = new Dictionary<string, Room>();
 	static readonly Random Rnd = new Random();
+	static readonly HashSet<string> Names = new HashSet<string>();
 	static int nextUserId = 1, nextRoomId = 1;
 
 	static void Main(string[] args)
@@ -130,7 +131,10 @@ static class Program
 		{
 		}
 		lock (Gate)
+		{
 			Leave(s, false);
+			if (s.Name != null) Names.Remove(s.Name);
+		}
 		client.Dispose();
 	}
 
@@ -229,7 +233,8 @@ static class Program
 	static void Login(Session s, JsonObject m)
 	{
 		string name = (string)m["name"], zone = (string)m["zone"];
-		string error = s.Id != 0 ? "Already logged in" : string.IsNullOrEmpty(zone) ? "No zone given" : null;
+		string error = s.Id != 0 ? "Already logged in" : string.IsNullOrEmpty(zone) ? "No zone given"
+			: Names.Contains(name) ? "Name " + name + " is in use" : null;
 		if (error != null)
 		{
 			s.Send(Msg(new JsonObject { ["ev"] = "login", ["success"] = false, ["error"] = error }));
@@ -237,6 +242,7 @@ static class Program
 		}
 		s.Id = nextUserId++;
 		s.Name = string.IsNullOrEmpty(name) ? "Guest#" + s.Id : name;
+		Names.Add(s.Name);
 		s.Send(Msg(new JsonObject { ["ev"] = "login", ["success"] = true, ["user"] = UserNode(s), ["zone"] = zone }));
 	}
 

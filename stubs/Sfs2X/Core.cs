@@ -26,6 +26,7 @@ namespace Sfs2X.Core
 		public const string CONFIG_LOAD_SUCCESS = "configLoadSuccess";
 		public const string CONFIG_LOAD_FAILURE = "configLoadFailure";
 		public const string LOGIN = "login";
+		public const string LOGIN_ERROR = "loginError";
 		public const string UDP_INIT = "udpInit";
 		public const string ROOM_JOIN = "roomJoin";
 		public const string ROOM_CREATION_ERROR = "roomCreationError";

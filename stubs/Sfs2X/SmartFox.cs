@@ -252,7 +252,7 @@ namespace Sfs2X
 			{
 				case "login":
 					if (!(bool)m["success"])
-						return Event(SFSEvent.LOGIN, "success", false, "errorMessage", (string)m["error"]);
+						return Event(SFSEvent.LOGIN_ERROR, "errorMessage", (string)m["error"]);
 					UserManager.Clear(null);
 					MySelf = UserManager.Add(m["user"].AsObject());
 					return Event(SFSEvent.LOGIN, "success", true, "user", MySelf, "zone", (string)m["zone"]);

@@ -54,8 +54,11 @@ public class LoaderTests
 	public void PauseInTheFirstLoadOfABatchHoldsTheRestUntilResume()
 	{
 		Loader(e => { if (Name(e) == "f0") loader.Pause(); });
+		float done = -1;
+		loader.AddEventListener(LoaderEvent.PROGRESS_ALL, e => done = (float)e.data);
 		Host.Do("wait:1");
 		Assert.Equal(4, log.Count);
+		Assert.Equal(2f / 5, done);
 		loader.Resume();
 		Host.Do("wait:1");
 		Assert.Equal(new[] { "load f2", "load f3", "loaded f2", "loaded f3", "load f4", "loaded f4", "all" }, log.Skip(4));
@@ -71,6 +74,16 @@ public class LoaderTests
 		loader.Start();
 		Host.Do("wait:1");
 		Assert.Equal(new[] { "load f1", "load f2", "loaded f1", "loaded f2", "load f3", "load f4", "loaded f3", "loaded f4", "all" }, log);
+	}
+
+	[Fact]
+	public void StopBeforeAnyLoadLeavesTheLoaderToStart()
+	{
+		Loader();
+		loader.Stop();
+		Host.Do("wait:1");
+		Assert.Equal(11, log.Count);
+		Assert.Equal("all", log.Last());
 	}
 
 	[Fact]

@@ -93,6 +93,25 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void SignInWithANameAlreadySignedInShowsTheError()
+	{
+		using var backend = new Server("Backend", "--user", "ann");
+		using var server = new Server("GameServer");
+		using var other = new System.Net.Sockets.TcpClient("127.0.0.1", server.Port);
+		var link = new System.IO.StreamReader(other.GetStream());
+		other.GetStream().Write(System.Text.Encoding.UTF8.GetBytes("{\"op\":\"login\",\"name\":\"ann\",\"zone\":\"SnowBrawl\"}\n"));
+		Assert.Contains("\"success\":true", link.ReadLine());
+		Environment.SetEnvironmentVariable("GAMESERVER_PORT", server.Port.ToString());
+		Host.Begin("screens", Host.DataDir(backend.Port));
+		Host.Do("wait:2", "click:btn_multiplayer");
+		WaitFor(() => Application.loadedLevelName == "login" && Text("txtMessage").StartsWith("Cannot connect"));
+
+		Host.Do("wait:1");
+		Assert.Equal("login", Application.loadedLevelName);
+		Assert.False(Global.SMARTFOX);
+	}
+
+	[Fact]
 	public void SignInWithoutAServerShowsTheErrorAndOkGoesBack()
 	{
 		Environment.SetEnvironmentVariable("GAMESERVER_PORT", Host.FreePort().ToString());

@@ -160,20 +160,21 @@ public class OnlineMatchTests : IDisposable
 		Assert.Equal(new[] { me }, Players.recipients.Values.Where(r => NetworkManager.Instance.isMine(r.data.id)));
 		Assert.Equal(new[] { me }, Players.recipients.Values.Where(r => r.controllerScript.isControllable));
 
-		// My snowball fells a computer player: a kill here, once, and the server is told.
+		// My snowball, of exactly its health, fells a computer player: a kill here, once, and the server is told.
 		AccountController account = AccountController.getInstance();
 		SBPlayerNetwork ai = Fighter(3);
-		Hit(me, ai, 150);
+		Hit(me, ai, 100);
 		WaitFor(() => !ai.collider.enabled);
 		Hit(me, ai, 150);
 		Assert.Equal(0, ai.data.health);
 		Assert.Equal((1, 0), (account.kills, account.deaths));
 		Assert.Equal(1, wire.Count("aiKill"));
 
-		// A computer player's snowball fells me: a death here, not a kill.
-		Hit(Fighter(4), me, 150);
+		// A computer player's snowball of exactly my health fells me: a death here, not a kill.
+		Hit(Fighter(4), me, 100);
 		Assert.Equal((1, 1), (account.kills, account.deaths));
 		Assert.False(me.collider.enabled);
+		Assert.Equal(0, me.data.alive);
 
 		// The other side's last two fall: the end goes once, and the timer running out adds none.
 		Hit(me, Fighter(4), 150);

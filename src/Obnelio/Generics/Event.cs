@@ -36,7 +36,7 @@ namespace Obnelio.Generics{
 			this.type = type;
 			this.data = data;
 		}
-		public virtual string ToString(){
+		public override string ToString(){
 			return "target:"+target+ " type:"+type+" data:"+data;
 		}
 	}
